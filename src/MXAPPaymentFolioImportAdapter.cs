@@ -5,7 +5,6 @@ namespace Erp.Adapters
     using Ice.Lib.Adapters;
     using Ice.Common;
     using Ice.Lib.Searches;
-    using Ice.Lib.ExtendedProps;
     using System.Data;
     using System.Reflection;
     
