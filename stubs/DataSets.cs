@@ -8,39 +8,16 @@ namespace Erp.BO
         {
             this.DataSetName = "MXAPPaymentFolioImportDataSet";
             this.Locale = System.Globalization.CultureInfo.InvariantCulture;
-            Erp.BO.MXAPPaymentFolioImportDataSet.AddTable(this, "Parameters", 2, "Company", "UserID", "FiscalFolioXPath", "SupplierTaxIDXPath", "PaymentNumXPath", "AmountXPath", "DateXPath", "PaymentMethodXPath", "MatchPaymentNum:Boolean", "MatchAmount:Boolean", "MatchDate:Boolean", "MatchPaymentMethod:Boolean");
+            Erp.BO.MXAPPaymentFolioImportDataSet.AddTable(this, "Parameters", 2, "Company", "UserID", "FiscalFolioXPath", "SupplierTaxIDXPath", "PaymentNumXPath", "AmountXPath", "PaymentDateXPath", "PaymentMethodXPath", "MatchPaymentNum:Boolean", "MatchAmount:Boolean", "MatchPaymentDate:Boolean", "MatchPaymentMethod:Boolean");
             Erp.BO.MXAPPaymentFolioImportDataSet.AddTable(this, "APPayment", 1, "HeadNum:Int32", "SupplierTaxID", "PaymentNum", "Amount:Decimal", "PaymentDate:DateTime", "PaymentMethod", "FiscalFolio", "XMLFileName");
             Erp.BO.MXAPPaymentFolioImportDataSet.AddTable(this, "XMLFile", 1, "FileName", "FiscalFolio", "SupplierTaxID", "PaymentNum", "Amount:Decimal", "PaymentDate:DateTime", "PaymentMethod", "IsMatched:Boolean", "HeadNum:Int32", "ErrorMsg").Columns["HeadNum"].DefaultValue = 0;
         }
 
-        public System.Data.DataTable Parameters
-        {
-            get
-            {
-                return this.Tables["Parameters"];
-            }
-        }
+        public System.Data.DataTable Parameters { get { return this.Tables["Parameters"]; } }
+        public System.Data.DataTable APPayment { get { return this.Tables["APPayment"]; } }
+        public System.Data.DataTable XMLFile { get { return this.Tables["XMLFile"]; } }
 
-        public System.Data.DataTable APPayment
-        {
-            get
-            {
-                return this.Tables["APPayment"];
-            }
-        }
-
-        public System.Data.DataTable XMLFile
-        {
-            get
-            {
-                return this.Tables["XMLFile"];
-            }
-        }
-
-        /// <summary>
-        /// Adds a table of the columns given as "Name" (a string) or "Name:Type", keyed on the first
-        /// keyCount of them, with SysRowID and RowMod after them. Flags start false.
-        /// </summary>
+        // A table of the columns "Name" (a string) or "Name:Type" keyed on the first keyCount of them.
         internal static System.Data.DataTable AddTable(System.Data.DataSet ds, string name, int keyCount, params string[] columns)
         {
             System.Data.DataTable table = ds.Tables.Add(name);

@@ -3,10 +3,7 @@
 // is no application server, field security, translation or class attribute here.
 namespace Ice.Core
 {
-    /// <summary>
-    /// The signed-in user and company, and their application server: here the path of the file
-    /// that holds the stand-in server's data.
-    /// </summary>
+    // The signed-in user and company; their application server is the stand-in server's data file.
     public class Session
     {
         public Session(string userID, string companyID, string appServer)
@@ -24,9 +21,6 @@ namespace Ice.Core
 
 namespace Ice.Common
 {
-    /// <summary>
-    /// The error that the server raises when a business rule refuses a call.
-    /// </summary>
     public class BusinessObjectException : System.Exception
     {
         public BusinessObjectException(string message) : 
@@ -47,9 +41,6 @@ namespace Ice.Lib
 {
     public static class ExceptionBox
     {
-        /// <summary>
-        /// Shows the exception's message to the user in a message box.
-        /// </summary>
         public static void Show(System.Exception ex)
         {
             System.Windows.Forms.MessageBox.Show(ex.Message);
@@ -61,9 +52,6 @@ namespace Ice.Lib.ClassAttribute
 {
     public static class ClassAttributeHandler
     {
-        /// <summary>
-        /// No class attributes exist here, so the data set is left as it is.
-        /// </summary>
         public static void GetAttributes(System.Data.DataSet ds, string businessObject, string nameSpace, Ice.Core.Session session)
         {
         }
@@ -87,9 +75,7 @@ namespace Ice.Lib.Searches
 
     public enum DataSetMode { ListDataSet, RowsDataSet }
 
-    /// <summary>
-    /// One page of a search: PageSize 0 means all rows, and AbsolutePage counts from 0.
-    /// </summary>
+    // One page of a search: PageSize 0 means all rows; AbsolutePage counts from 0.
     public class SearchOptions
     {
         public int PageSize { get; set; }
@@ -102,9 +88,6 @@ namespace Ice.Lib.Framework
 {
     public static class EpiString
     {
-        /// <summary>
-        /// No translations exist here: the text itself.
-        /// </summary>
         public static string GetString(string text)
         {
             return text;
@@ -113,20 +96,13 @@ namespace Ice.Lib.Framework
 
     public static class WCFServiceSupport
     {
-        /// <summary>
-        /// Makes the proxy T bound to the session. Here each proxy is the one service of its path
-        /// and does the server's work in process.
-        /// </summary>
+        // The proxy T, bound to the session; it does the server's work in process.
         public static T CreateImpl<T>(Ice.Core.Session session, string uriPath)
         {
             return ((T)(System.Activator.CreateInstance(typeof(T), session)));
         }
     }
 
-    /// <summary>
-    /// Names the adapter method that is about to run or has run; setting Cancel before it runs
-    /// stops it.
-    /// </summary>
     public class AdapterMethodEventArgs : System.ComponentModel.CancelEventArgs
     {
         public AdapterMethodEventArgs(string methodName)
@@ -137,16 +113,9 @@ namespace Ice.Lib.Framework
         public string MethodName { get; private set; }
     }
 
-    /// <summary>
-    /// The base of a business object's client adapter: the public calls of a form reach the
-    /// adapter's overrides through it.
-    /// </summary>
     public abstract class EpiBaseAdapter : System.IDisposable
     {
-        /// <summary>
-        /// What the adapter reads of its sender: the session, which is the sender itself or the
-        /// sender's Session property.
-        /// </summary>
+        // What the adapter reads of its sender: the session, which is the sender or its Session.
         public class SenderInfo
         {
             public Ice.Core.Session Session;
@@ -155,7 +124,6 @@ namespace Ice.Lib.Framework
         protected readonly Ice.Lib.Framework.EpiBaseAdapter.SenderInfo sender = new Ice.Lib.Framework.EpiBaseAdapter.SenderInfo();
 
         public event System.EventHandler<Ice.Lib.Framework.AdapterMethodEventArgs> BeforeAdapterMethod;
-
         public event System.EventHandler<Ice.Lib.Framework.AdapterMethodEventArgs> AfterAdapterMethod;
 
         protected EpiBaseAdapter(object Sender)
@@ -164,13 +132,7 @@ namespace Ice.Lib.Framework
                         ?? ((Ice.Core.Session)(Sender.GetType().GetProperty("Session").GetValue(Sender, null))));
         }
 
-        public Ice.Core.Session Session
-        {
-            get
-            {
-                return this.sender.Session;
-            }
-        }
+        public Ice.Core.Session Session { get { return this.sender.Session; } }
 
         protected abstract string primaryTable { get; }
         protected abstract string primaryColumn { get; }
@@ -199,30 +161,27 @@ namespace Ice.Lib.Framework
 
         public void GetByID(params object[] keys)
         {
-            Ice.Lib.Framework.EpiBaseAdapter.Fill(this.GetCurrentDataSet(Ice.Lib.Searches.DataSetMode.RowsDataSet), this.OnGetByID(keys));
+            Fill(this.GetCurrentDataSet(Ice.Lib.Searches.DataSetMode.RowsDataSet), this.OnGetByID(keys));
         }
 
         public void GetRows(Ice.Lib.Searches.SearchOptions opts, out bool morePages, params string[] whereClauses)
         {
-            Ice.Lib.Framework.EpiBaseAdapter.Fill(this.GetCurrentDataSet(Ice.Lib.Searches.DataSetMode.RowsDataSet), this.OnGetRows(opts, out morePages, whereClauses));
+            Fill(this.GetCurrentDataSet(Ice.Lib.Searches.DataSetMode.RowsDataSet), this.OnGetRows(opts, out morePages, whereClauses));
         }
 
         public void GetList(string whereClause, Ice.Lib.Searches.SearchOptions opts, out bool morePages)
         {
-            Ice.Lib.Framework.EpiBaseAdapter.Fill(this.GetCurrentDataSet(Ice.Lib.Searches.DataSetMode.ListDataSet), this.OnGetList(whereClause, opts, out morePages));
+            Fill(this.GetCurrentDataSet(Ice.Lib.Searches.DataSetMode.ListDataSet), this.OnGetList(whereClause, opts, out morePages));
         }
 
-        /// <summary>
-        /// Fills the search data set of the options' mode: the list in List mode, from the first
-        /// clause, and the rows in Data mode.
-        /// </summary>
+        // Fills the search data set of the mode: the list from the first clause, or the rows.
         public System.Data.DataSet InvokeSearch(Ice.Lib.Searches.SearchOptions opts, params string[] whereClauses)
         {
             bool morePages;
             System.Data.DataSet result = ((opts.DataSetMode == Ice.Lib.Searches.SearchDataSetMode.List) 
                         ? this.OnGetList(whereClauses[0], opts, out morePages) 
                         : this.OnGetRows(opts, out morePages, whereClauses));
-            return Ice.Lib.Framework.EpiBaseAdapter.Fill(this.GetCurrentSearchDataSet(opts.DataSetMode), result);
+            return Fill(this.GetCurrentSearchDataSet(opts.DataSetMode), result);
         }
 
         public void Update()
@@ -230,9 +189,6 @@ namespace Ice.Lib.Framework
             this.OnUpdate();
         }
 
-        /// <summary>
-        /// Sends the rows that the caller has marked deleted.
-        /// </summary>
         public void Delete()
         {
             this.OnDelete();
@@ -245,9 +201,6 @@ namespace Ice.Lib.Framework
             return target;
         }
 
-        /// <summary>
-        /// Raises BeforeAdapterMethod; false when a handler cancelled the method.
-        /// </summary>
         protected bool OnBeforeAdapterMethod(string methodName)
         {
             Ice.Lib.Framework.AdapterMethodEventArgs args = new Ice.Lib.Framework.AdapterMethodEventArgs(methodName);
@@ -266,9 +219,6 @@ namespace Ice.Lib.Framework
             }
         }
 
-        /// <summary>
-        /// No field security exists here, so the data set is left as it is.
-        /// </summary>
         protected void setDSExtendedPropsForSecurity(System.Data.DataSet ds)
         {
         }
@@ -287,10 +237,6 @@ namespace Ice.Lib.Framework
 
 namespace Epicor.ServiceModel.Channels
 {
-    /// <summary>
-    /// The base of a business object's client proxy, bound to the session it was made with. It
-    /// keeps the context data of its calls until it is disposed.
-    /// </summary>
     public abstract class ImplBase<TContract> : System.IDisposable
     {
         protected ImplBase(Ice.Core.Session session)
@@ -298,9 +244,7 @@ namespace Epicor.ServiceModel.Channels
             this.Session = session;
         }
 
-        /// <summary>
-        /// The service path, worked out from the contract: "Erp/BO/X" for Erp.Contracts.XSvcContract.
-        /// </summary>
+        // "Erp/BO/X" for the contract Erp.Contracts.XSvcContract.
         public static string UriPath
         {
             get
