@@ -179,7 +179,7 @@ namespace Erp.Adapters.Tests
             Assert.True(adapter.ParseXMLs(new string[] { this.Receipt("U1", "A"), this.Receipt("U2", "A"), this.Receipt("U3", "Z"), this.folder + "none" }));
             DataRowCollection files = adapter.MXAPPaymentFolioImportData.XMLFile.Rows;
             Assert.Equal(new object[] { "U1", "A", true, 1 }, Values(files[0], "FiscalFolio", "SupplierTaxID", "IsMatched", "HeadNum"));
-            Assert.Equal(1, adapter.MXAPPaymentFolioImportData.XMLFile.Select("IsMatched = true").Length);
+            Assert.Single(adapter.MXAPPaymentFolioImportData.XMLFile.Select("IsMatched = true"));
             Assert.Contains("none", (string)(files[3]["ErrorMsg"]));
         }
 
