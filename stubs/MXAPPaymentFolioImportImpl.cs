@@ -134,6 +134,7 @@ namespace Erp.Proxy.BO
             {
                 throw new Ice.Common.BusinessObjectException("There are no import parameters.");
             }
+            System.Data.DataTable payments = this.Load().APPayment;
             foreach (string filename in filenames)
             {
                 System.Data.DataRow row = ds.XMLFile.Rows.Find(filename);
@@ -157,7 +158,7 @@ namespace Erp.Proxy.BO
                     }
                     else
                     {
-                        this.Match(ds, row);
+                        this.Match(ds, row, payments);
                     }
                 }
                 catch (System.Exception ex)
@@ -180,7 +181,7 @@ namespace Erp.Proxy.BO
                 row["IsMatched"] = false;
                 row["HeadNum"] = 0;
             }
-            else if ((this.Match(ds, row) == false))
+            else if ((this.Match(ds, row, this.Load().APPayment) == false))
             {
                 throw new Ice.Common.BusinessObjectException("No AP payment fits the XML file " + filename + ".");
             }
@@ -201,11 +202,11 @@ namespace Erp.Proxy.BO
             return rows.Length;
         }
 
-        // The first payment with no folio yet, of the same supplier, and the same number, amount, day
-        // and method where the parameters ask for it, that no other matched file of ds holds.
-        private bool Match(Erp.BO.MXAPPaymentFolioImportDataSet ds, System.Data.DataRow file)
+        // The first of payments with no folio yet, of the same supplier, and the same number, amount,
+        // day and method where the parameters ask for it, that no other matched file of ds holds.
+        private bool Match(Erp.BO.MXAPPaymentFolioImportDataSet ds, System.Data.DataRow file, System.Data.DataTable payments)
         {
-            foreach (System.Data.DataRow payment in this.Load().APPayment.Rows)
+            foreach (System.Data.DataRow payment in payments.Rows)
             {
                 bool fits = ((System.Convert.ToString(payment["FiscalFolio"]) == "") && object.Equals(payment["SupplierTaxID"], file["SupplierTaxID"]));
                 foreach (string column in new string[] { "PaymentNum", "Amount", "PaymentDate", "PaymentMethod" })
